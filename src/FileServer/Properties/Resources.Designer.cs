@@ -1,0 +1,61 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Globalization;
+using System.Resources;
+
+namespace FileServer.Properties;
+
+/// <summary>
+///     一个强类型的资源类，用于查找本地化的字符串等。
+/// </summary>
+[DebuggerNonUserCode]
+[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder",
+    "17.0.0.0")]
+internal class Resources
+{
+    private static ResourceManager resourceMan;
+
+    private static CultureInfo resourceCulture;
+
+    internal Resources()
+    {
+    }
+
+    /// <summary>
+    ///     返回此类使用的缓存的 ResourceManager 实例。
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Advanced)]
+    internal static ResourceManager ResourceManager
+    {
+        get
+        {
+            if (resourceMan == null)
+            {
+                var temp = new ResourceManager("FileServer.Properties.Resources",
+                    typeof(Resources).Assembly);
+                resourceMan = temp;
+            }
+
+            return resourceMan;
+        }
+    }
+
+    /// <summary>
+    ///     使用此强类型资源类，为所有资源查找
+    ///     重写当前线程的 CurrentUICulture 属性。
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Advanced)]
+    internal static CultureInfo Culture
+    {
+        get
+        {
+            return resourceCulture;
+        }
+
+        set
+        {
+            resourceCulture = value;
+        }
+    }
+}
