@@ -21,18 +21,18 @@ public class Loghelper
             Directory.CreateDirectory("Logs/");
 
         var now = DateTime.Now;
-        var millisecond = DateTime.Now.Millisecond;
-        // The name is the date plus the current millisecond (0-999), e.g. "20240105" + 37 gives
-        // "2024010537.txt", so one day's errors are spread over many files.
+        // One file a day, named by the date, e.g. "20240105.txt".
         var logName = now.ToString("yyyyMMdd") +
-                      millisecond +
                       ".txt";
         var logPath = "Logs//" + logName;
         // A failure while writing the log is swallowed so that logging can never throw back into
         // the caller.
         try
         {
-            var buffer = Encoding.UTF8.GetBytes(ex.ToString() + "\r\n");
+            var listMsg = new List<string>();
+            AppendExceptionMessages(ex, listMsg);
+            listMsg.Add(ex.ToString());
+            var buffer = Encoding.UTF8.GetBytes(string.Join("\r\n", listMsg) + "\r\n");
             // The lock is per instance, so it serialises writes only among callers sharing this
             // Loghelper.
             lock (lockObject)
