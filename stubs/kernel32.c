@@ -46,6 +46,14 @@ static int same(span text, const char *name)
     return text.len == strlen(name) && strncasecmp(text.start, name, text.len) == 0;
 }
 
+/* The line that starts at pos, trimmed; *raw gets its length with the line break. */
+static span line_at(const char *pos, size_t *raw)
+{
+    const char *end = strchr(pos, '\n');
+    *raw = end ? (size_t)(end - pos + 1) : strlen(pos);
+    return trim(pos, end ? (size_t)(end - pos) : *raw);
+}
+
 /* Whether the line is a [section] header; its name goes to *name. */
 static int header(span line, span *name)
 {
@@ -73,12 +81,10 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     char *text = read_file(path);
     span found = {def, strlen(def)}, name, value;
     int inside = 0;
-    for (const char *pos = text; pos && *pos;)
+    size_t raw;
+    for (const char *pos = text; pos && *pos; pos += raw)
     {
-        const char *end = strchr(pos, '\n');
-        if (!end)
-            end = pos + strlen(pos);
-        span line = trim(pos, end - pos);
+        span line = line_at(pos, &raw);
         if (header(line, &name))
             inside = same(name, section);
         else if (inside && entry(line, key, &value))
@@ -86,7 +92,6 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
             found = value;
             break;
         }
-        pos = *end ? end + 1 : end;
     }
     if (found.len > (size_t)size - 1)
         found.len = size - 1;
@@ -109,11 +114,10 @@ int64_t WritePrivateProfileString(const char *section, const char *key, const ch
         return 0;
     }
     int inside = 0, done = 0;
-    for (const char *pos = text; pos && *pos;)
+    size_t raw;
+    for (const char *pos = text; pos && *pos; pos += raw)
     {
-        const char *end = strchr(pos, '\n');
-        size_t raw = end ? (size_t)(end - pos + 1) : strlen(pos);
-        span line = trim(pos, end ? (size_t)(end - pos) : raw), name, value;
+        span line = line_at(pos, &raw), name, value;
         int replaced = 0;
         if (header(line, &name))
         {
@@ -126,10 +130,9 @@ int64_t WritePrivateProfileString(const char *section, const char *key, const ch
         if (!replaced)
         {
             fwrite(pos, 1, raw, file);
-            if (!end)
+            if (pos[raw - 1] != '\n')
                 fputc('\n', file);
         }
-        pos += raw;
     }
     if (!done && !inside)
         fprintf(file, "[%s]\n", section);
