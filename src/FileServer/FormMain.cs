@@ -23,7 +23,7 @@ namespace FileServer
             ServerController controller = new ServerController();
             // Runs before the single-instance check, so it also runs in a second copy that is
             // about to exit.
-            controller.Xk4PCcdUbj();
+            controller.Start();
             // Without this, script errors on the embedded page would raise dialog boxes over the
             // main window.
             SetScriptErrorsSuppressed(webBrowser, true);

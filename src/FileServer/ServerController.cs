@@ -16,7 +16,7 @@ public class ServerController
     /// <summary>
     ///     在INI文件[Server] Url的地址上启动服务，立即返回
     /// </summary>
-    public void Xk4PCcdUbj()
+    public void Start()
     {
         // No URL set, or a port already taken, is logged and the window still opens.
         try

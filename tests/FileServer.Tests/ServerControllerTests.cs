@@ -16,7 +16,7 @@ public class ServerControllerTests
         var bytes = new byte[] { 0, 1, 2, 255, 10, 13 };
         File.WriteAllBytes("served.bin", bytes);
 
-        new ServerController().Xk4PCcdUbj();
+        new ServerController().Start();
 
         var client = new WebClient { Proxy = null };
         Assert.Equal(bytes, client.DownloadData("http://localhost:" + port + "/served.bin"));
@@ -31,9 +31,9 @@ public class ServerControllerTests
         File.Delete(logPath);
         IniFile.WriteValue("Server", "Url", "");
 
-        new ServerController().Xk4PCcdUbj();
+        new ServerController().Start();
 
-        Assert.Contains("ServerController.Xk4PCcdUbj", File.ReadAllText(logPath));
+        Assert.Contains("ServerController.Start", File.ReadAllText(logPath));
     }
 
     private static int FreePort()
