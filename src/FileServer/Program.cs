@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Forms;
-using FileServer;
 
-namespace K26agvnb112hqfsObs;
+namespace FileServer;
 
 internal abstract class Program
 {
