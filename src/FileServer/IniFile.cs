@@ -21,13 +21,13 @@ public abstract class IniFile
                   ".ini";
     }
 
-    [DllImport("kernel32 ", EntryPoint = "WritePrivateProfileString")]
+    [DllImport("kernel32", EntryPoint = "WritePrivateProfileString")]
     public static extern long WritePrivateProfileString(string section,
         string key,
         string val,
         string filepath);
 
-    [DllImport("kernel32 ", EntryPoint = "GetPrivateProfileString")]
+    [DllImport("kernel32", EntryPoint = "GetPrivateProfileString")]
     public static extern int GetPrivateProfileString(string section,
         string key,
         string def,
