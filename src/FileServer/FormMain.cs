@@ -32,7 +32,7 @@ namespace FileServer
             // name counts, including one from another user session or an unrelated program with
             // that name. The array includes this process, so more than one entry means another
             // copy exists.
-            Process[] processes = (Process[])GetProcessesByName(Process.GetCurrentProcess().ProcessName);
+            Process[] processes = GetProcessesByName(Process.GetCurrentProcess().ProcessName);
             bool alreadyRunning = processes.Length > 1;
             if (alreadyRunning)
             {
@@ -51,7 +51,7 @@ namespace FileServer
             // Turning off Expect100Continue stops POST requests from waiting for a "100 Continue"
             // reply before sending the body.
             SetExpect100Continue(false);
-            AddTabPage(new Bs2AServer(), (string)GetResourceString(2424));
+            AddTabPage(new Bs2AServer(), GetResourceString(2424));
             AddTabPage(new A2BsServer(), StringResources.v10buyTtN7(2444));
             AddTabPage(new FormUnzip(), StringResources.v10buyTtN7(2466));
             AddTabPage(new FormMySQL(), StringResources.v10buyTtN7(2474));
@@ -110,7 +110,7 @@ namespace FileServer
             SetName(webBrowser, StringResources.v10buyTtN7(2502));
             SetSize(webBrowser, new Size(527, 556));
             SetTabIndex(webBrowser, 2);
-            SetUrl(webBrowser, new Uri((string)GetResourceString(2528), UriKind.Absolute));
+            SetUrl(webBrowser, new Uri(GetResourceString(2528), UriKind.Absolute));
 
             SetAutoScaleDimensions(this, new SizeF(8f, 15f));
             SetAutoScaleMode(this, AutoScaleMode.Font);
@@ -126,27 +126,28 @@ namespace FileServer
         }
 
         /// <summary>
-        /// The helpers below each wrap one property set or call, and cast the object argument to
-        /// the type that member needs. An argument of the wrong type throws InvalidCastException.
+        /// The helpers below each wrap one property set or call; those that take an object argument
+        /// cast it to the type that member needs, and an argument of the wrong type throws
+        /// InvalidCastException.
         /// </summary>
         internal static void SetScriptErrorsSuppressed(object o, bool value)
         {
             ((WebBrowser)o).ScriptErrorsSuppressed = value;
         }
 
-        internal static object GetProcessesByName(object o)
+        internal static Process[] GetProcessesByName(string name)
         {
-            return Process.GetProcessesByName((string)o);
+            return Process.GetProcessesByName(name);
         }
 
-        internal static object GetResourceString(int o)
+        internal static string GetResourceString(int id)
         {
-            return StringResources.v10buyTtN7(o);
+            return StringResources.v10buyTtN7(id);
         }
 
-        internal static DialogResult ShowMessage(object o)
+        internal static DialogResult ShowMessage(string text)
         {
-            return MessageBox.Show((string)o);
+            return MessageBox.Show(text);
         }
 
         internal static void ExitApplication()
@@ -154,14 +155,14 @@ namespace FileServer
             Application.Exit();
         }
 
-        internal static void SetConnectionLimit(int o)
+        internal static void SetConnectionLimit(int limit)
         {
-            ServicePointManager.DefaultConnectionLimit = o;
+            ServicePointManager.DefaultConnectionLimit = limit;
         }
 
-        internal static void SetExpect100Continue(bool o)
+        internal static void SetExpect100Continue(bool value)
         {
-            ServicePointManager.Expect100Continue = o;
+            ServicePointManager.Expect100Continue = value;
         }
 
         internal static void SetTopLevel(object o, bool value)
