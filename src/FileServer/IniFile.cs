@@ -7,7 +7,7 @@ namespace FileServer;
 /// <summary>
 ///     读写INI文件
 /// </summary>
-public abstract class IniFile
+public static class IniFile
 {
     // 缓存路径
     private static string pathIni;

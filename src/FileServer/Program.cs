@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace FileServer;
 
-internal abstract class Program
+internal static class Program
 {
     /// <summary>
     ///     应用程序的主入口点。
